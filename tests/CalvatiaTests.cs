@@ -10,8 +10,8 @@ public class CalvatiaTests
         var changes = new List<(uint Index, string Value)>();
         var module = Host.Start<UserModuleClass_CALVATIA>(changes);
 
-        module.SetAnalogSerial(0, "up");
-        module.SetAnalogSerial(0, "something else entirely");
+        Host.Set(module, 0, "up");
+        Host.Set(module, 0, "something else entirely");
 
         const string line = "GET /ISAPI/Event/notification/alertStream HTTP/1.1\r\n";
         Assert.Equal(new[] { (0u, line), (0u, line) }, changes);

@@ -1,5 +1,7 @@
 using System.Collections.Generic;
+using System.Threading.Tasks;
 using Crestron.Logos.SplusObjects;
+using Xunit;
 
 /// <summary>Drives a module as the processor does, and records each output change.</summary>
 static class Host
@@ -15,5 +17,11 @@ static class Host
         }
         module.Start();
         return module;
+    }
+
+    /// <summary>Sets an analog or serial input; fails where the module's handler does not give way within 10 seconds.</summary>
+    public static void Set(SplusObject module, uint index, string value)
+    {
+        Assert.True(Task.Run(() => module.SetAnalogSerial(index, value)).Wait(10000), "the module's handler did not give way");
     }
 }

@@ -159,6 +159,10 @@ namespace UserModule_XMLPARSER___SOLDEVO_DEVICE_INFO
                             }
                         
                         }
+                    else 
+                        {
+                        break;
+                        }
                         
                         
                         
