@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using System.Threading.Tasks;
+using System.Threading;
 using Crestron.Logos.SplusObjects;
 using Xunit;
 
@@ -22,6 +22,8 @@ static class Host
     /// <summary>Sets an analog or serial input; fails where the module's handler does not give way within 10 seconds.</summary>
     public static void Set(SplusObject module, uint index, string value)
     {
-        Assert.True(Task.Run(() => module.SetAnalogSerial(index, value)).Wait(10000), "the module's handler did not give way");
+        var host = new Thread(() => module.SetAnalogSerial(index, value)) { IsBackground = true };
+        host.Start();
+        Assert.True(host.Join(10000), "the module's handler did not give way");
     }
 }
