@@ -52,30 +52,35 @@ module.OutputChanged += (index, value) =>
 module.Initialize();
 foreach (string arg in args.Skip(1))
 {
-    Set(arg, "Parameter");
+    Set(arg, true);
 }
 module.Start();
 
 string line;
 while ((line = Console.ReadLine()) != null)
 {
-    Set(line, null);
+    Set(line, false);
 }
-Interlocked.Exchange(ref lastChange, Math.Max(Interlocked.Read(ref lastChange), clock.ElapsedMilliseconds));
-while (clock.ElapsedMilliseconds - Interlocked.Read(ref lastChange) < 2000)
+long ended = clock.ElapsedMilliseconds;
+while (clock.ElapsedMilliseconds - Math.Max(ended, Interlocked.Read(ref lastChange)) < 2000)
 {
     Thread.Sleep(100);
 }
 return 0;
 
-// Sets the signal that a NAME=value line names; parameters only when parameter is given.
-void Set(string text, string parameter)
+// Sets the parameter (from the arguments) or the input (from standard input) that a NAME=value line names.
+void Set(string text, bool parameter)
 {
     int equals = text.IndexOf('=');
-    string name = equals < 0 ? null : text.Substring(0, equals);
-    if (name == null || !signals.TryGetValue(name, out var signal) || signal.Kind == "AnalogSerialOutput" || (signal.Kind == "Parameter") != (parameter != null))
+    if (equals < 0)
     {
-        Console.Error.WriteLine(equals < 0 ? "no '=' in: " + text : "unknown " + (parameter ?? "input") + ": " + name);
+        Console.Error.WriteLine("no '=' in: " + text);
+        return;
+    }
+    string name = text.Substring(0, equals);
+    if (!signals.TryGetValue(name, out var signal) || signal.Kind == "AnalogSerialOutput" || (signal.Kind == "Parameter") != parameter)
+    {
+        Console.Error.WriteLine("unknown " + (parameter ? "parameter" : "input") + ": " + name);
         return;
     }
     string value = text.Substring(equals + 1).Replace("\\r", "\r").Replace("\\n", "\n");

@@ -85,7 +85,7 @@ namespace Crestron.Logos.SplusObjects
 
         public void SetDigital(uint index, ushort value)
         {
-            Change(() => m_DigitalInputList[index].Value = value, new SmartThreadSPLUSGLobalEventHandler[0], null);
+            Change(() => m_DigitalInputList[index].Value = value, Array.Empty<SmartThreadSPLUSGLobalEventHandler>(), null);
         }
 
         /// <summary>Sets an analog input (value as a number) or a string or buffer input (value as text), whichever the module added this index to.</summary>
@@ -94,7 +94,7 @@ namespace Crestron.Logos.SplusObjects
             if (m_AnalogInputList.TryGetValue(index, out AnalogInput analog))
             {
                 ushort number = ushort.Parse(value);
-                Change(() => analog.UshortValue = number, new SmartThreadSPLUSGLobalEventHandler[0], null);
+                Change(() => analog.UshortValue = number, Array.Empty<SmartThreadSPLUSGLobalEventHandler>(), null);
                 return;
             }
             StringInput input = m_StringInputList[index];
