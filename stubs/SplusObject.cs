@@ -42,7 +42,6 @@ namespace Crestron.Logos.SplusObjects
         // The module's turn and the host's wait, all guarded by sync.
         readonly object sync = new object();
         readonly List<Waiter> waiters = new List<Waiter>();
-        bool busy;
         bool initialized;
         long nextTicket;
         long serving;
@@ -149,20 +148,19 @@ namespace Crestron.Logos.SplusObjects
             thread.Start();
         }
 
+        /// <summary>Takes the module's turn when the ticket's time comes; each Enter is paired with a Leave.</summary>
         void Enter(long ticket)
         {
-            while (busy || serving != ticket)
+            while (serving != ticket)
             {
                 Monitor.Wait(sync);
             }
-            busy = true;
-            serving++;
         }
 
         /// <summary>Gives the turn up, and hands a turn to each waiting thread that can now go on.</summary>
         void Leave(Worker worker)
         {
-            busy = false;
+            serving++;
             if (worker != null && worker.Counted)
             {
                 worker.Counted = false;
