@@ -52,7 +52,7 @@ public class EncoderTests
     // "admin:12345", two characters over, is the first test's.
     [Theory]
     [InlineData("admin", "123456")]
-    [InlineData("admin", "1234")]
+    [InlineData("admin", "pass")]
     public void PaddingFollowsTheCharactersLeftOverAMultipleOfThree(string user, string password)
     {
         var changes = new List<(uint Index, string Value)>();
