@@ -32,10 +32,11 @@ foreach (FieldInfo field in type.GetFields(BindingFlags.NonPublic | BindingFlags
         if (field.Name.EndsWith("__" + kind + "__"))
         {
             string name = field.Name.Substring(0, field.Name.Length - kind.Length - 4).Replace("__DOLLAR__", "$");
-            signals[name] = (kind, (uint)field.GetValue(null));
+            uint index = (uint)field.GetValue(null);
+            signals[name] = (kind, index);
             if (kind == "AnalogSerialOutput")
             {
-                outputs[(uint)field.GetValue(null)] = name;
+                outputs[index] = name;
             }
         }
     }
