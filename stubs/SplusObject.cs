@@ -202,14 +202,10 @@ namespace Crestron.Logos.SplusObjects
             }
         }
 
+        /// <summary>Gives way for hundredths of a second; called on one of a module's threads.</summary>
         internal static void Delay(int hundredths)
         {
             Worker worker = current;
-            if (worker == null)
-            {
-                Thread.Sleep(hundredths * 10);
-                return;
-            }
             SplusObject module = worker.Module;
             lock (module.sync) module.Leave(worker);
             Thread.Sleep(hundredths * 10);
