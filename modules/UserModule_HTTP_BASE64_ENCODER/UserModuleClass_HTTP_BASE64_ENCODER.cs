@@ -26,7 +26,7 @@ namespace UserModule_HTTP_BASE64_ENCODER
         Crestron.Logos.SplusObjects.StringOutput TO_DEVICE;
         Crestron.Logos.SplusObjects.StringParameter USER_NAME;
         Crestron.Logos.SplusObjects.StringParameter PASSWORD;
-        ushort IFLAG1 = 0;
+        ushort IGATHERING = 0;
         Crestron.Logos.SplusObjects.CrestronString SUSER;
         Crestron.Logos.SplusObjects.CrestronString SPASSWORD;
         Crestron.Logos.SplusObjects.CrestronString STEMP;
@@ -67,8 +67,8 @@ namespace UserModule_HTTP_BASE64_ENCODER
             
             CrestronString STHREE;
             STHREE = new CrestronString( Crestron.Logos.SplusObjects.CrestronStringEncoding.eEncodingASCII, 3, this );
-            CrestronString sTEMP;
-            sTEMP = new CrestronString( Crestron.Logos.SplusObjects.CrestronStringEncoding.eEncodingASCII, 101, this );
+            CrestronString SCREDENTIALS;
+            SCREDENTIALS = new CrestronString( Crestron.Logos.SplusObjects.CrestronStringEncoding.eEncodingASCII, 101, this );
             CrestronString SRETURN;
             // The encoded result grows by four characters per three input characters. A
             // 101-character input gives 136 characters, which fits within 250.
@@ -96,13 +96,13 @@ namespace UserModule_HTTP_BASE64_ENCODER
                 } 
             
             __context__.SourceCodeLine = 71;
-            // sTEMP holds at most 101 characters. The user and password stores are 50 characters
+            // SCREDENTIALS holds at most 101 characters. The user and password stores are 50 characters
             // each, and with the colon that comes to exactly 101.
-            sTEMP  .UpdateValue ( SUSER + ":" + SPASSWORD  ) ; 
+            SCREDENTIALS  .UpdateValue ( SUSER + ":" + SPASSWORD  ) ; 
             __context__.SourceCodeLine = 72;
             SRETURN  .UpdateValue ( ""  ) ; 
             __context__.SourceCodeLine = 74;
-            ushort __FN_FOREND_VAL__1 = (ushort) (Functions.Length( sTEMP )); 
+            ushort __FN_FOREND_VAL__1 = (ushort) (Functions.Length( SCREDENTIALS )); 
             int __FN_FORSTEP_VAL__1 = (int)3; 
             // Walks the credentials three characters at a time, so FBYTE takes 1, 4, 7, ... up to
             // the text length. An empty "user:password" is impossible because the colon is always
@@ -111,7 +111,7 @@ namespace UserModule_HTTP_BASE64_ENCODER
             for (FBYTE = (ushort) ( 1 ) ; (__FN_FORSTEP_VAL__1 > 0)  ? ( (FBYTE  >= 1) && (FBYTE  <= __FN_FOREND_VAL__1) ) : ( (FBYTE  <= 1) && (FBYTE  >= __FN_FOREND_VAL__1) ) ; FBYTE  += (ushort)__FN_FORSTEP_VAL__1) 
                 { 
                 __context__.SourceCodeLine = 76;
-                STHREE  .UpdateValue ( Functions.Mid( sTEMP ,  (int) ( FBYTE ) ,  (int) ( 1 ) ) + Functions.Mid( sTEMP ,  (int) ( (FBYTE + 1) ) ,  (int) ( 1 ) ) + Functions.Mid ( sTEMP ,  (int) ( (FBYTE + 2) ) ,  (int) ( 1 ) )  ) ; 
+                STHREE  .UpdateValue ( Functions.Mid( SCREDENTIALS ,  (int) ( FBYTE ) ,  (int) ( 1 ) ) + Functions.Mid( SCREDENTIALS ,  (int) ( (FBYTE + 1) ) ,  (int) ( 1 ) ) + Functions.Mid ( SCREDENTIALS ,  (int) ( (FBYTE + 2) ) ,  (int) ( 1 ) )  ) ; 
                 __context__.SourceCodeLine = 77;
                 IBYTE1 = (ushort) ( 0 ) ; 
                 __context__.SourceCodeLine = 78;
@@ -190,15 +190,15 @@ namespace UserModule_HTTP_BASE64_ENCODER
                     SplusExecutionContext __context__ = SplusThreadStartCode(__SignalEventArg__);
                     
                     __context__.SourceCodeLine = 132;
-                    // The IFLAG1 guard keeps a single gather loop running per module. Later
+                    // The IGATHERING guard keeps a single gather loop running per module. Later
                     // changes to COMMAND only append to the buffer, and the running loop picks
                     // them up, so commands are never read twice or out of order.
-                    if ( Functions.TestForTrue  ( ( Functions.BoolToInt( IFLAG1 == 0 ))  ) ) 
+                    if ( Functions.TestForTrue  ( ( Functions.BoolToInt( IGATHERING == 0 ))  ) ) 
                         { 
                         __context__.SourceCodeLine = 134;
-                        IFLAG1 = (ushort) ( 1 ) ; 
+                        IGATHERING = (ushort) ( 1 ) ; 
                         __context__.SourceCodeLine = 135;
-                        // This loop never exits on its own. The reset of IFLAG1 below is reached
+                        // This loop never exits on its own. The reset of IGATHERING below is reached
                         // only if Gather or output throws and control leaves through the catch
                         // path.
                         while ( Functions.TestForTrue  ( ( 1)  ) ) 
@@ -229,7 +229,7 @@ namespace UserModule_HTTP_BASE64_ENCODER
                             } 
                         
                         __context__.SourceCodeLine = 147;
-                        IFLAG1 = (ushort) ( 0 ) ; 
+                        IGATHERING = (ushort) ( 0 ) ; 
                         } 
                     
                     
@@ -252,7 +252,7 @@ namespace UserModule_HTTP_BASE64_ENCODER
                 __context__.SourceCodeLine = 158;
                 // Clears the guard at start-up so the first COMMAND change can start the gather
                 // loop.
-                IFLAG1 = (ushort) ( 0 ) ; 
+                IGATHERING = (ushort) ( 0 ) ; 
                 
                 
             }
@@ -299,7 +299,7 @@ namespace UserModule_HTTP_BASE64_ENCODER
             
             
             // The handler is registered once here, and every change to the buffer goes through the
-            // IFLAG1 guard in COMMAND_OnChange_0.
+            // IGATHERING guard in COMMAND_OnChange_0.
             COMMAND.OnSerialChange.Add( new Crestron.Logos.SplusObjects.InputChangeHandlerWrapper( COMMAND_OnChange_0, false ) );
             
             _SplusNVRAM.PopulateCustomAttributeList( true );
