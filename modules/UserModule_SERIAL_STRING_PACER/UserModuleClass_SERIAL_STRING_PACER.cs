@@ -224,7 +224,7 @@ namespace UserModule_SERIAL_STRING_PACER
         {
             
             
-            if ( ((object)(obj) == (object)(null)) )
+            if ( obj == null )
             {
             return 1;
             }
